@@ -1,0 +1,4 @@
+// Stand-in for the DG.Tweening tween library: an empty namespace, as nothing of it is called.
+namespace DG.Tweening
+{
+}
