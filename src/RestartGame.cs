@@ -25,8 +25,8 @@ public class RestartGame : MonoBehaviour {
 	}
 	public void Restart()
 	{
-		// Loads scene index 0 and leaves the time scale unchanged, so restarting from pause stays
-		// frozen.
+		// Loads scene index 0 at normal time, so restarting from pause does not start frozen.
+		Time.timeScale = 1f;
 		Application.LoadLevel (0);
 
 	}
