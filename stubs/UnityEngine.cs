@@ -301,7 +301,7 @@ namespace UnityEngine
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Begin ();
-			foreach (MonoBehaviour b in Live<MonoBehaviour> (objects.ToArray ()).ToArray ())
+			foreach (MonoBehaviour b in Live<MonoBehaviour> (objects).ToArray ())
 				if (b.enabled && b.gameObject.activeSelf)
 					Send (b, "Update");
 			foreach (var r in routines.ToArray ())
