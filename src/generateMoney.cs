@@ -8,7 +8,7 @@ public class generateMoney : MonoBehaviour {
 
 	public GameObject money;
 	public GameObject parent;
-	private bool triggered;
+	private GameObject triggered;
 
 	public AudioClip impact;
 	public AudioSource source;
@@ -51,11 +51,12 @@ public class generateMoney : MonoBehaviour {
 	GameObject[] obj=new GameObject[6];
 	Vector3[] road = new Vector3[6];
 	/// <summary>
-	/// triggered blocks repeat pickups while overlapping and is cleared by any trigger exit.
+	/// triggered holds the coin just taken, so only that coin is blocked until it is destroyed, even
+	/// where its destruction sends no exit. Any trigger exit clears it.
 	/// </summary>
 	void OnTriggerStay(Collider other)
 	{
-		if (!triggered) {
+		if (triggered != other.gameObject) {
 			// If the touched coin is not in obj, k stays 0 and road 0's coin slot is overwritten
 			// at the origin.
 			int k = 0 ;
@@ -123,13 +124,13 @@ public class generateMoney : MonoBehaviour {
 				obj [k] = Instantiate (money);
 				obj [k].transform.position = instantiator;
 				obj [k].transform.parent = parent.transform;
-				triggered = true;
+				triggered = other.gameObject;
 			}
 		}
 	}
 
 	void OnTriggerExit(Collider other)
 	{
-		triggered = false;
+		triggered = null;
 	}
 }
