@@ -110,7 +110,8 @@ public class PanelFlow : MonoBehaviour {
 		int time1 = (int)(totalCoin.timer);
 		time.text = time1.ToString ();
 		// Before play starts, Escape toggles the quit dialog. During play it toggles pause.
-		// escPushed is shared by both, so its state carries over between the two modes.
+		// escPushed is shared by both. The methods that open and close the dialog or the pause set
+		// it too, so a button's change is followed by the next Escape.
 		if(Input.GetKeyDown (KeyCode.Escape) && !isGameStart)
 		{
 			if(escPushed == false )
@@ -158,6 +159,7 @@ public class PanelFlow : MonoBehaviour {
 		gameWastedPanel.SetActive (false);
 		gameBustedPanel.SetActive (false);
 		gameWrackedPanel.SetActive (false);
+		escPushed = false;
 	}
 
 	public void startGame()
@@ -178,6 +180,7 @@ public class PanelFlow : MonoBehaviour {
 		gameBustedPanel.SetActive (false);
 		gameWrackedPanel.SetActive (false);
 		isGameStart = true;
+		escPushed = false;
 	}
 		
 
@@ -195,6 +198,7 @@ public class PanelFlow : MonoBehaviour {
 		gameWastedPanel.SetActive (false);
 		gameBustedPanel.SetActive (false);
 		gameWrackedPanel.SetActive (false);
+		escPushed = true;
 		print ("Paused Called...");
 		AdsManager.Instance.ShowHeyzapInterstitial ();
 
@@ -220,6 +224,7 @@ public class PanelFlow : MonoBehaviour {
 		gameWastedPanel.SetActive (false);
 		gameBustedPanel.SetActive (false);
 		gameWrackedPanel.SetActive (false);
+		escPushed = true;
 	}
 
 	public void doQuitGame()
