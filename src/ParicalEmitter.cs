@@ -34,9 +34,8 @@ public class ParicalEmitter : MonoBehaviour {
 	/// </summary>
 	void OnTriggerEnter(Collider other)
 	{
-		GameObject tree;
-		tree = Instantiate(particales);
-		tree.transform.position = new Vector3(gameObject.transform.position.x, 5f, gameObject.transform.position.z);
+		GameObject effect = Instantiate(particales);
+		effect.transform.position = new Vector3(gameObject.transform.position.x, 5f, gameObject.transform.position.z);
 		// Hides the tree and turns off its collider immediately. The object lives one more second
 		// so the impact sound can finish.
 		mc.enabled = false;
@@ -45,10 +44,9 @@ public class ParicalEmitter : MonoBehaviour {
 				source.PlayOneShot (impact);
 			}
 
-		CreateTrees playerStats= (CreateTrees) FindObjectOfType(typeof(CreateTrees)) as CreateTrees;
-		CreateTrees playerStat = playerStats.GetComponent<CreateTrees>();
+		CreateTrees createTrees = (CreateTrees) FindObjectOfType(typeof(CreateTrees));
 		// Keeps the CreateTrees count in step with the live trees.
-		playerStat.noOfTrees--;
+		createTrees.noOfTrees--;
 		Destroy(gameObject, 1f);
 	}
 }
