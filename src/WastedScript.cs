@@ -49,9 +49,8 @@ public class WastedScript : MonoBehaviour {
 		if(other.gameObject.CompareTag("Player"))
 		{
 			source.PlayOneShot (impact);
-			GameObject ww;
-			ww = Instantiate (waterWave);
-			ww.transform.position = new Vector3(other.gameObject.transform.position.x, other.gameObject.transform.position.y, other.gameObject.transform.position.z);
+			GameObject wave = Instantiate (waterWave);
+			wave.transform.position = other.gameObject.transform.position;
 			StartCoroutine (Wait (other));
 		}
 	}
