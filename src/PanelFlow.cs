@@ -107,8 +107,7 @@ public class PanelFlow : MonoBehaviour {
 		}
 		score.text = totalCoin.noOfCoins.ToString ();
 		// Truncates rather than rounds, so 12.9 seconds shows as 12.
-		int time1 = (int)(totalCoin.timer);
-		time.text = time1.ToString ();
+		time.text = ((int)totalCoin.timer).ToString ();
 		// Before play starts, Escape toggles the quit dialog. During play it toggles pause.
 		// escPushed is shared by both. The methods that open and close the dialog or the pause set
 		// it too, so a button's change is followed by the next Escape.
